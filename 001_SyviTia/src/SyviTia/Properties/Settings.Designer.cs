@@ -1,0 +1,21 @@
+namespace SyviTia.Properties {
+
+		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "9.0.0.0")]
+		internal sealed class Settings : global::System.Configuration.ApplicationSettingsBase
+		{
+
+			public Settings()
+			{
+			}
+
+			private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+
+			public static Settings Default
+			{
+				get
+				{
+					return defaultInstance;
+				}
+			}
+		}
+	}

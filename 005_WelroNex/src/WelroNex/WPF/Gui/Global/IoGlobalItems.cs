@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+using GuiPrinciples;
+using WelroNex.WPF.Gfx;
+using WelroNex.WPF.Gfx.TaskBands;
+
+namespace WelroNex.WPF.Gui.Global
+{
+  public class IoGlobalItems
+  {
+    /// <summary>
+    /// One static slot shared by the whole process; the last assignment wins.
+    /// </summary>
+    public static IoWPFDragItem WPFDragItem;
+  }
+}

@@ -1,0 +1,175 @@
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Controls;
+using System;
+using WelroNex.WPF.Gfx;
+
+
+namespace WelroNex.WPF.Gui
+{
+	/// <summary>
+	/// Tree node. A non-black ColorId fills the item with an elliptical color marker.
+	/// </summary>
+	public class IoWPFTreeItem : IoWPFControl
+	{
+
+        public bool Alt = false; //alternating colored 
+
+        private int id;
+        public int Id
+        {
+            get { return id; }
+            set
+            {
+                if (id % 2 == 0)
+                    Alt = true;
+
+                Alt = false;
+                id = value;
+            }
+        }
+
+		public Color ColorId
+		{
+			get
+			{
+				return colorId;
+			}
+			set
+			{
+				colorId = value;
+
+				// Setting it redraws the item.
+				this.InvalidateVisual();
+			}
+		}
+		private Color colorId = Colors.Black;
+
+        LinearGradientBrush brush;  //GC efficient preallocations these often get called..
+        Color c1;
+        Color c2;
+        GradientStop gs1;
+        GradientStop gs2;
+        Rect rect;
+
+		/// <summary>
+		/// Item presentation class for lists and trees.
+		/// </summary>
+		public IoWPFTreeItem()
+		{
+            init();
+		}
+
+		public IoWPFTreeItem(string text)
+		{
+            init();
+			Text = text;
+		}
+
+        public IoWPFTreeItem(string text, string groupId)
+        {
+            init();
+            Text = text;
+            GroupId = groupId;
+        }
+
+        public IoWPFTreeItem(string text, string groupId, System.Windows.Media.Imaging.BitmapSource image)
+        {
+            init();
+            Text = text;
+            GroupId = groupId;
+            Image = image;
+        }
+
+        public IoWPFTreeItem(string text, string groupId, System.Windows.Media.Imaging.BitmapSource image, Color colorId)
+        {
+            init();
+            Text = text;
+            GroupId = groupId;
+            Image = image;
+            ColorId = colorId;
+        }
+
+        public IoWPFTreeItem(string text, string groupId, Color colorId)
+        {
+            init();
+            Text = text;
+            GroupId = groupId;
+            ColorId = colorId;
+        }
+
+        void init()
+        {
+            this.TextAlignment = TextAlignment.Left;
+            this.DrawBorder = false;
+			this.Selectable = false;
+
+            this.Focusable = true;
+            this.Dragable = true;
+            this.RoundCorners = false;
+            this.Height = 20;
+
+        }
+
+        public override void CreateBkg()
+        {
+            VelnoNixStyles.CreateRowItemBkg(out brushBkg);
+        }
+
+        public override void CreateSelectedBkg()
+        {
+            VelnoNixStyles.CreateRowItemSelectedBkg(out brushSelectedBkg);
+        }
+
+        public override void CreateFont()
+        {
+            brushFont = IoWPFPreferences.ColorControlFgr;
+            brushFontSelected = IoWPFPreferences.ColorSelectedFgr;
+        }
+
+        protected override Typeface GetFont()
+        {
+            return IoWPFPreferences.fontNormal;
+        }
+
+        protected override void DrawAfterBackground(System.Windows.Media.DrawingContext dc)
+        {
+			// Black stands for "no marker", so black itself is never drawn.
+			if (colorId == Colors.Black) return;
+
+			// A fresh brush is built and frozen on each render. Its default start and end points
+			// run the gradient diagonally.
+			brush = new LinearGradientBrush();
+
+			// Two shades derived from colorId with factors 1 and 0.8 form the gradient ends.
+			c1 = IoWPFColorUtils.ReColorL(colorId,1f);
+			c2 = IoWPFColorUtils.ReColorL(colorId, 0.8f);
+
+			gs1 = new GradientStop(c1, 0);
+			gs2 = new GradientStop(c2, 1);
+
+			brush.GradientStops.Add(gs1);
+			brush.GradientStops.Add(gs2);
+			gs1.Freeze();
+			gs2.Freeze();
+			brush.Freeze();
+
+			if (DrawBorder && ActualHeight > 2)
+				rect = new Rect(1, 1, ActualHeight - 2, ActualHeight);
+			else rect = new Rect(0, 0, ActualHeight, ActualHeight+2);
+
+            // The ellipse fills the item's full bounds: a 40 x 20 item gives a 40 x 20 ellipse
+            // centred at (20, 10).
+            dc.DrawEllipse(brush, null,new Point(ActualWidth/2,ActualHeight/2),ActualWidth/2,ActualHeight/2);
+        }
+
+        /// <summary>
+        /// Left empty so tree items draw no border at all.
+        /// </summary>
+        protected override void DrawTheBorder(DrawingContext dc, ref Rect boundsFill, ref Rect boundsBorder)
+        {
+        }
+
+    }
+
+}

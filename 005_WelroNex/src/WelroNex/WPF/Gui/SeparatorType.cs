@@ -1,0 +1,12 @@
+namespace WelroNex.WPF.Gui {
+    /// <summary>
+    /// Stored as sbyte with fixed values; changing them alters the stored numbers.
+    /// </summary>
+    public enum SeparatorType : sbyte {
+        Continue = 0,
+
+        Start = 1,
+
+        End = 2
+    }
+}
