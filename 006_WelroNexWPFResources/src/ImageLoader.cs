@@ -78,6 +78,15 @@ namespace WelroNex.WPF.Resources
 
         EL_BusinessEntity,
         EL_BusinessEntityGroup,
+
+        img16x16_icons_savefile_page_add,
+        rt_standard_bt_arrow_alt_down_16,
+        rt_standard_bt_arrow_alt_right_16,
+        rt_standard_bt_arrow_right_16,
+        GroupCollapse,
+        GroupExpand,
+        GroupExpandable,
+        ico_3_color_8x8,
     }
 
     /// <summary>
@@ -220,6 +229,22 @@ namespace WelroNex.WPF.Resources
                     return CreateBitmapImage("EL_ITSystem.png");
                 case ImageDefinitions.EL_BusinessEntityGroup :
                     return CreateBitmapImage("EL_ITSystemGroup.png");
+                case ImageDefinitions.img16x16_icons_savefile_page_add :
+                    return CreateBitmapImage("img16x16_icons_savefile_page_add.png");
+                case ImageDefinitions.rt_standard_bt_arrow_alt_down_16 :
+                    return CreateBitmapImage("rt_standard_bt_arrow_alt_down_16.png");
+                case ImageDefinitions.rt_standard_bt_arrow_alt_right_16 :
+                    return CreateBitmapImage("rt_standard_bt_arrow_alt_right_16.png");
+                case ImageDefinitions.rt_standard_bt_arrow_right_16 :
+                    return CreateBitmapImage("rt_standard_bt_arrow_right_16.png");
+                case ImageDefinitions.GroupCollapse :
+                    return CreateBitmapImage("GroupCollapse.png");
+                case ImageDefinitions.GroupExpand :
+                    return CreateBitmapImage("GroupExpand.png");
+                case ImageDefinitions.GroupExpandable :
+                    return CreateBitmapImage("GroupExpandable.png");
+                case ImageDefinitions.ico_3_color_8x8 :
+                    return CreateBitmapImage("ico_3_color_8x8.png");
                 default :
                     return null;
             }

@@ -8,7 +8,7 @@ namespace NorsaNia
     /// <summary>
     /// Interaction logic for About.xaml
     /// </summary>
-    public partial class About : WelroNex.WPF.Gui.MeldaTraGlassWnd
+    public partial class About : WelroNex.WPF.Gui.IoWPFGlassWnd
     {
         /// <summary>
         /// Disposes each named child control before the base window.

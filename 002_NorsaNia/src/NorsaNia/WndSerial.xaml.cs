@@ -5,7 +5,7 @@ namespace NorsaNia
     /// <summary>
     /// Interaction logic for WndSerial.xaml
     /// </summary>
-    public partial class WndSerial : WelroNex.WPF.Gui.MeldaTraGlassWnd
+    public partial class WndSerial : WelroNex.WPF.Gui.IoWPFGlassWnd
     {
         /// <summary>
         /// Gives the embedded SerialView a reference to its host window. This has to run after

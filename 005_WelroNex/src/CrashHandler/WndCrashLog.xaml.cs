@@ -12,7 +12,7 @@ namespace CrashHandler
     /// <summary>
     /// Interaction logic for WndCrashLog.xaml
     /// </summary>
-    public partial class WndCrashLog : MeldaTraGlassWnd
+    public partial class WndCrashLog : IoWPFGlassWnd
     {
         public Exception Exception
         {

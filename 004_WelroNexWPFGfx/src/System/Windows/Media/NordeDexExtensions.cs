@@ -96,7 +96,7 @@ namespace System.Windows.Media
         /// Four filled bars of thickness width along the inside of rect. The corner squares are
         /// painted twice, so a translucent brush shows darker there.
         /// </summary>
-        public static void DrawRectangeStorke(this DrawingContext dc, Rect rect, Brush storke, double width)
+        public static void DrawRectangeStorke(this DrawingContext dc, Rect rect, Brush storke, double width = 1)
         {
             dc.DrawRectangle(storke, null, new Rect(rect.X, rect.Y, rect.Width, width));
             dc.DrawRectangle(storke, null, new Rect(rect.X, rect.Y, width, rect.Height));

@@ -154,7 +154,7 @@ namespace WelroNex.WPF.Gui
                 //BUG: Don't' know why this happens, but sometimes an exception is thrown the first time this loads
                 if (doZIndex)
                 {
-                    SetZIndex(this, zindex--);
+                    System.Windows.Controls.Panel.SetZIndex(this, zindex--);
                     doZIndex = false;
                 }
             }

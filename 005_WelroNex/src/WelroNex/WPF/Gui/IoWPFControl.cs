@@ -528,7 +528,7 @@ namespace WelroNex.WPF.Gui
             }
         }
 
-        [DefaultValue(ImageDefinitions.NoImage)]
+        [DefaultValue(ImageDefinitions.NONE)]
         [Category(" IO Design")]
         public ImageDefinitions IoImageResources
         {
@@ -537,11 +537,11 @@ namespace WelroNex.WPF.Gui
                 return ioImageResources;
             }
 
-            // Assigning NoImage keeps the image that is already set. It does not clear it.
+            // Assigning NONE keeps the image that is already set. It does not clear it.
             set
             {
                 ioImageResources = value;
-                if (value != ImageDefinitions.NoImage)
+                if (value != ImageDefinitions.NONE)
                     Image = ImageLoader.GetBitmapImage(value);
             }
         }

@@ -288,20 +288,4 @@ namespace WelroNex.WPF.Gui
    }
 
 
-
-   public class IoRefDragObj
-   {
-      public string Fkey { get; set; }
-      public string Reference { get; set; }
-
-      public IoRefDragObj(string fkey, string reference)
-      {
-         Fkey = fkey;
-         Reference = reference;
-      }
-
-
-   }
-
-
 }

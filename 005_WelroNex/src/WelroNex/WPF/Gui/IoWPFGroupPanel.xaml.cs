@@ -6,9 +6,7 @@ namespace WelroNex.WPF.Gui {
     using System.Windows;
     using System.Windows.Media;
     using System.Windows.Controls;
-    using WelroNex.WPF.Gui.Designer;
     using System.Windows.Media.Animation;
-    using WelroNex.WPF.Input;
 
     [DefaultEvent("Expand")]
     public partial class IoWPFGroupPanel : UserControl, IIoWPFGroupPanel, IDisposable {

@@ -7,6 +7,8 @@ namespace WelroNex.WPF.Gui {
 
         Start = 1,
 
-        End = 2
+        End = 2,
+
+        Full = 3
     }
 }

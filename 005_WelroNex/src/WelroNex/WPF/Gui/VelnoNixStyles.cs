@@ -3,7 +3,6 @@ namespace WelroNex.WPF.Gui {
     using System.Windows.Media;
     using WelroNex.WPF.Resources;
     using WelroNex.WPF.Gfx;
-    using IO.Extensions;
 
     /// <summary>
     /// Shares styling brushes across all controls. Every cached brush is rebuilt only when the

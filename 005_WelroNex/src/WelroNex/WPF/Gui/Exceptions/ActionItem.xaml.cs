@@ -4,7 +4,7 @@ using System.Windows.Controls;
 
 namespace WelroNex.WPF.Gui.Exceptions
 {
-    public partial class ActionItem : MeldaTraRowItem
+    public partial class ActionItem : IoWPFRowItem
     {
         private String message;
         public String Message

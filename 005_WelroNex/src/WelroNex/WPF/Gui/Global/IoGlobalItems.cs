@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using GuiPrinciples;
 using WelroNex.WPF.Gfx;
-using WelroNex.WPF.Gfx.TaskBands;
 
 namespace WelroNex.WPF.Gui.Global
 {

@@ -6,7 +6,7 @@ namespace WelroNex.WPF.Gui {
     /// <summary>
     /// Disposable, so a group panel can release what it holds when removed.
     /// </summary>
-    public interface IMeldaTraGroupPanel : IDisposable {
+    public interface IIoWPFGroupPanel : IDisposable {
         string Text { get; set; }
 
         string GroupID { get; set; }
