@@ -62,12 +62,12 @@ namespace WelroNex.AppCore
         }
 
         /// <summary>
-        /// Opens the subkey with write access. If it is missing, it is created and then opened
-        /// again through the recursive call.
+        /// Opens the subkey with write access; Software\io is created when the account has none.
+        /// If the subkey is missing, it is created and then opened again through the recursive call.
         /// </summary>
         private static void setRKey()
         {
-            rKey = Registry.CurrentUser.OpenSubKey("Software").OpenSubKey("io").OpenSubKey(IoAppSettings.NickVersion, true);
+            rKey = Registry.CurrentUser.CreateSubKey("Software").CreateSubKey("io").OpenSubKey(IoAppSettings.NickVersion, true);
             if (rKey == null)
             {
                 rKey = Registry.CurrentUser.OpenSubKey("Software").OpenSubKey("io", true).CreateSubKey(IoAppSettings.NickVersion);
