@@ -11,7 +11,6 @@ using System.Runtime.InteropServices;
 using System.Drawing.Drawing2D;
 using WelroNex.WPF.Gui;
 using SyviTia;
-using WelroNex.Data;
 using WelroNex.AppCore;
 
 namespace Nettrace

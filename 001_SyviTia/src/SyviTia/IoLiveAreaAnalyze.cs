@@ -9,9 +9,7 @@ using WelroNex;
 using WelroNex.WPF.Gfx;
 using WelroNex.WPF.Chart;
 using WelroNex.WPF.Gui;
-using WelroNex.UPCM;
 
-using WelroNex.Fundamentals;
 
 namespace SyviTia
 {
@@ -127,7 +125,7 @@ namespace SyviTia
 
             Mouse.Capture(this, CaptureMode.Element);
 
-            this.lastMousePos = e.GetPosition(App.Current.MainWindow);
+            this.lastMousePos = e.GetPosition(Application.Current.MainWindow);
             this.isMouseDown = true;
 
             // The selection restarts at the press point, so a bare click collapses it to zero

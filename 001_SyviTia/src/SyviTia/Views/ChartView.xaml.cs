@@ -9,11 +9,10 @@ using System.IO;
 using System.Windows.Shapes;
 using Microsoft.Win32;
 using SyviTia.Views.Components;
-using Microsoft.Windows.Controls;
 using WelroNex.WPF.Gui;
-using CalendarMode = Microsoft.Windows.Controls.CalendarMode;
-using CalendarModeChangedEventArgs = Microsoft.Windows.Controls.CalendarModeChangedEventArgs;
-using CalendarDateChangedEventArgs = Microsoft.Windows.Controls.CalendarDateChangedEventArgs;
+using CalendarMode = System.Windows.Controls.CalendarMode;
+using CalendarModeChangedEventArgs = System.Windows.Controls.CalendarModeChangedEventArgs;
+using CalendarDateChangedEventArgs = System.Windows.Controls.CalendarDateChangedEventArgs;
 
 namespace SyviTia.Views {
 	/// <summary>

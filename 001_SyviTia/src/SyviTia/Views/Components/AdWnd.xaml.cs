@@ -9,8 +9,6 @@ using System.Windows.Interop;
 using WelroNex.WPF.Gui;
 using SyviTia;
 
-using WelroNex.Win32;
-using WelroNex.Win32.Helpers;
 using WelroNex.AppCore;
 
 namespace SyviTia.Views.Components
