@@ -112,6 +112,25 @@ namespace Nettrace
                 IoAppSettings.Product = "orangeNettrace";
                 IoAppSettings.Nick = "on";
                 IoAppSettings.NickVersion = "on09";
+                // Licence and trial: the keys exist, the serial or the trial decides, and the
+                // updater's integrity is checked before it starts.
+                IoRegistryProvider.registerKeys();
+                IoRegistryProvider.getRegistry(IoAppSettings.Build);
+                IoRegistryProvider.traceStartup(IoAppSettings.Build);
+                if (IoAppSettings.shutDown)
+                {
+                    StartupUri = null;
+                    Shutdown();
+                    return;
+                }
+                // An expired trial shows only the register window, and the program ends with it.
+                if (IoRegistryProvider.expired)
+                {
+                    StartupUri = null;
+                    new SyviTia.Views.WndRegister().ShowDialog();
+                    Shutdown();
+                    return;
+                }
                 // load user preferences from registry
                 // do it here so they dont have to
                 // reload everytime a preferences forms is loaded

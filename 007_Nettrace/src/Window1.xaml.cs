@@ -12,6 +12,7 @@ using System.Drawing.Drawing2D;
 using WelroNex.WPF.Gui;
 using SyviTia;
 using WelroNex.AppCore;
+using WelroNex.TraceCore.Preferences;
 
 namespace Nettrace
 {
@@ -36,6 +37,10 @@ namespace Nettrace
         {
             this.InitializeComponent();
             this.Background = null;
+            // The bar has loaded the window preferences while it was created above.
+            this.Topmost = IoTracePreferences.formOnTop;
+            if ((IoTracePreferences.formMinStart && IoAppSettings.bStartUp) || IoTracePreferences.formMinAlways)
+                this.WindowState = WindowState.Minimized;
             this.Loaded += new RoutedEventHandler(Window_Loaded);
             IoWPFPreferences.AeroGlassCompositionChanged += new EventHandler(IoWPFPreferences_AeroGlassCompositionChanged);
         }

@@ -55,7 +55,7 @@ namespace SyviTia
 		readonly ToolOverlay toolOverlay = new ToolOverlay() { Width = 30, Height = BAR_H, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Top };
 		readonly PerformanceCounter cpuCounter = new PerformanceCounter("Processor", "% Processor Time", "_Total");
 		readonly System.Timers.Timer timerLive = new System.Timers.Timer(40) { AutoReset = false };
-		readonly MenuItemEx miRegister = new MenuItemEx() { Header = "Register" };
+		readonly MenuItemEx miRegister = new MenuItemEx();
 		readonly MenuItemEx miAd = new MenuItemEx() { Header = "Special offer" };
 		readonly WndOptions wndOptions;
 		readonly WndChart wndChart;
@@ -181,10 +181,12 @@ namespace SyviTia
 			menu.Items.Add(miAd);
 			menu.Items.Add(new Separator());
 			menu.Items.Add(menuItem("Exit", () => Application.Current.Shutdown()));
-			// Register and the offer are there only while the copy is not activated.
+			// Register, with the trial days left, and the offer are there only while the copy is not
+			// activated.
 			menu.Opened += (s, e) =>
 			{
 				miRegister.Visibility = IoRegistryProvider.activated ? Visibility.Collapsed : Visibility.Visible;
+				miRegister.Header = IoRegistryProvider.expires == "" ? "Register" : "Register (" + IoRegistryProvider.expires.Replace('\n', ' ') + ")";
 				miAd.Visibility = miRegister.Visibility;
 			};
 			return menu;

@@ -1,4 +1,6 @@
+using System.Windows;
 using System.Windows.Controls;
+using WelroNex.TraceCore.Preferences;
 
 namespace SyviTia.Views
 {
@@ -17,6 +19,7 @@ namespace SyviTia.Views
 		{
 			networkPreferences.Apply();
 			colorPreferences.Apply();
+			Application.Current.MainWindow.Topmost = IoTracePreferences.formOnTop;
 		}
 
 		public void Cancel()

@@ -109,7 +109,8 @@ namespace WelroNex.AppCore
                 else
                 {
                     Console.WriteLine("NOT !!!!! EXPIRED");
-                    expires = Convert.ToString(15 - d1.Day) + " days\nremaining";
+                    // Day is the elapsed days plus one, so the first day leaves 7.
+                    expires = Convert.ToString(8 - d1.Day) + " days\nremaining";
                 }
             }
         }
