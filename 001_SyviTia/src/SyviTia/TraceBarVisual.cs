@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using WelroNex.AppCore;
 using WelroNex.WPF.Gui;
-using WelroNex.WPF.Gui.ContextMenus;
 using SyviTia.Views;
 using SyviTia.Views.Components;
 
@@ -55,11 +54,16 @@ namespace SyviTia
 		readonly ToolOverlay toolOverlay = new ToolOverlay() { Width = 30, Height = BAR_H, HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Top };
 		readonly PerformanceCounter cpuCounter = new PerformanceCounter("Processor", "% Processor Time", "_Total");
 		readonly System.Timers.Timer timerLive = new System.Timers.Timer(40) { AutoReset = false };
-		readonly MenuItemEx miRegister = new MenuItemEx();
-		readonly MenuItemEx miAd = new MenuItemEx() { Header = "Special offer" };
+		readonly IoWPFMenuItem miRegister = new IoWPFMenuItem();
+		readonly IoWPFMenuItem miAd = new IoWPFMenuItem() { Header = "Special offer" };
 		readonly WndOptions wndOptions;
 		readonly WndChart wndChart;
 		bool isExpanded;
+		/// <summary>
+		/// Set to start the live chart again; the live timer clears its data before the next sample,
+		/// on its own thread, so the chart's data is never changed from two threads.
+		/// </summary>
+		volatile bool isLiveChartReset;
 
 		public TraceBarVisual()
 		{
@@ -84,7 +88,7 @@ namespace SyviTia
 			Children.Add(toolOverlay);
 
 			detailOverlay.ResetSum += (s, e) => { valDnSum = 0; valUpSum = 0; };
-			detailOverlay.ResetAvr += (s, e) => resetLiveChart();
+			detailOverlay.ResetAvr += (s, e) => isLiveChartReset = true;
 			toolOverlay.Host = this;
 			toolOverlay.OpenOptions += (s, e) => wndOptions.Show();
 			ContextMenu = createMenu();
@@ -108,17 +112,13 @@ namespace SyviTia
 		{
 			valDnSum = 0;
 			valUpSum = 0;
-			if (current != null)
-				current.resetLiveChart();
-			ChartView.openAdapter();
-		}
-
-		private void resetLiveChart()
-		{
-			lock (IoLiveAreaChart.LiveLock)
-			{
-				liveChart.LiveData.ForEach(p => { p.ValDn = 0; p.ValUp = 0; p.ValCpu = 0; });
-			}
+			if (current == null)
+				return;
+			current.isLiveChartReset = true;
+			// Until the statistics window exists, its ChartView opens the log itself, after it has
+			// imported the logs of an older edition.
+			if (current.wndChart != null)
+				ChartView.openAdapter();
 		}
 
 		/// <summary>
@@ -127,6 +127,11 @@ namespace SyviTia
 		/// </summary>
 		private void timerLive_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
 		{
+			if (isLiveChartReset)
+			{
+				isLiveChartReset = false;
+				liveChart.LiveData.ForEach(p => { p.ValDn = 0; p.ValUp = 0; p.ValCpu = 0; });
+			}
 			double cpu = cpuCounter.NextValue();
 			double dn = monitor.DnSpeed;
 			double up = monitor.UpSpeed;
@@ -149,12 +154,13 @@ namespace SyviTia
 		}
 
 		/// <summary>
-		/// A click on the bar expands it into the live chart, or collapses it again.
+		/// A click on the bar, not on its tools, expands it into the live chart, or collapses it
+		/// again.
 		/// </summary>
 		protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
 		{
 			base.OnMouseLeftButtonUp(e);
-			if (e.GetPosition(this).Y > BAR_H)
+			if (e.GetPosition(this).Y > BAR_H || toolOverlay.IsAncestorOf((DependencyObject)e.OriginalSource))
 				return;
 			isExpanded = !isExpanded;
 			liveChart.IsExpanded = isExpanded;
@@ -192,9 +198,9 @@ namespace SyviTia
 			return menu;
 		}
 
-		private static MenuItemEx menuItem(string header, Action action)
+		private static IoWPFMenuItem menuItem(string header, Action action)
 		{
-			var item = new MenuItemEx() { Header = header };
+			var item = new IoWPFMenuItem() { Header = header };
 			item.Click += (s, e) => action();
 			return item;
 		}
