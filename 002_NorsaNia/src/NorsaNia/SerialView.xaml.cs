@@ -29,20 +29,22 @@ namespace NorsaNia
 
         private void btnRegister_Click(object sender, RoutedEventArgs e)
         {
-            if (tbEmail.Text.Trim() == "" || tbSerial.Text.Trim() == "")
+            string email = tbEmail.Text.Trim();
+            string serial = tbSerial.Text.Trim();
+            if (email == "" || serial == "")
             {
                 MessageBox.Show("Please enter your e-mail and your serial number.", "Registration");
                 return;
             }
 
-            if (!ChkSerial(tbSerial.Text.Trim()))
+            if (!ChkSerial(serial))
             {
                 MessageBox.Show("The serial number is not valid.", "Registration");
                 return;
             }
 
-            IoRegistry.Save("sn", tbSerial.Text.Trim());
-            IoRegistry.Save("email", tbEmail.Text.Trim());
+            IoRegistry.Save("sn", serial);
+            IoRegistry.Save("email", email);
             IoRegistryProvider.activated = true;
             MessageBox.Show("Thank you for registering " + IoAppSettings.Product + ".", "Registration");
             Wnd.Close();
