@@ -18,7 +18,9 @@ namespace SyviTia
 	public class TraceBarVisual : Grid
 	{
 		const double BAR_H = 26;
-		const double EXPANDED_H = 150;
+		// Leaves the live chart about 90 px beside the bar and the detail overlay, room for the
+		// analyze view's button, rulers and labels.
+		const double EXPANDED_H = 210;
 
 		public static NetworkAdapter[] adapters = NetworkAdapter.GetAdapters();
 		public static NetworkAdapter adapter;
