@@ -70,5 +70,31 @@ namespace Nettrace.Tests
             Assert.Equal(0, monitor.DnSpeed);
             Assert.Equal(0, monitor.UpSpeed);
         }
+
+        [Fact]
+        public void Monitor_AdapterGoneWhileSampling_ShowsNoSpeedAndKeepsTotals()
+        {
+            NetworkAdapter loopback = NetworkAdapter.GetAdapters().Single(p => p.Name == "lo");
+            var monitor = new NetworkMonitor();
+            monitor.StartMonitoring(loopback);
+            Task traffic = Task.Run(() => SendOverLoopback(monitor, 60));
+            for (int i = 0; i < 30 && monitor.DnSpeed == 0; i++)
+                Thread.Sleep(100);
+            Assert.True(monitor.DnSpeed > 0, "download speed " + monitor.DnSpeed);
+
+            // The adapter goes away: its counter can no longer be read, and the sample on the
+            // timer thread must not end the process.
+            typeof(NetworkAdapter).GetField("dlCounter").SetValue(loopback, null);
+            Thread.Sleep(1100);
+            double dnSum = monitor.DnSum, upSum = monitor.UpSum;
+            Thread.Sleep(1100);
+            traffic.Wait();
+
+            Assert.Equal(0, monitor.DnSpeed);
+            Assert.Equal(0, monitor.UpSpeed);
+            Assert.Equal(dnSum, monitor.DnSum);
+            Assert.Equal(upSum, monitor.UpSum);
+            monitor.StopMonitoring();
+        }
     }
 }

@@ -55,8 +55,20 @@ namespace SyviTia
 			{
 				if (adapter == null)
 					return;
-				long dn = adapter.dlCounter.RawValue;
-				long up = adapter.ulCounter.RawValue;
+				long dn, up;
+				try
+				{
+					dn = adapter.dlCounter.RawValue;
+					up = adapter.ulCounter.RawValue;
+				}
+				catch
+				{
+					// The adapter has gone away (disabled, unplugged, VPN ended): no speed, the
+					// totals stay.
+					DnSpeed = 0;
+					UpSpeed = 0;
+					return;
+				}
 				double seconds = watch.Elapsed.TotalSeconds;
 				watch.Restart();
 				double dnKb = (dn - lastDn) / 1000d;

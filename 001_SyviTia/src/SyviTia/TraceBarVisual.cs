@@ -59,7 +59,8 @@ namespace SyviTia
 		readonly IoWPFMenuItem miRegister = new IoWPFMenuItem();
 		readonly IoWPFMenuItem miAd = new IoWPFMenuItem() { Header = "Special offer" };
 		readonly WndOptions wndOptions;
-		readonly WndChart wndChart;
+		WndChart wndChart;
+		WndDetails wndDetails;
 		bool isExpanded;
 		/// <summary>
 		/// Set to start the live chart again; the live timer clears its data before the next sample,
@@ -96,11 +97,8 @@ namespace SyviTia
 			ContextMenu = createMenu();
 
 			// The options window is made once, hidden: its network preferences choose the adapter
-			// and start monitoring. The statistics window follows, and its ChartView opens the
-			// chosen adapter's log and writes it once a minute from now on.
+			// and start monitoring, and ResetAll then makes the statistics window.
 			wndOptions = new WndOptions();
-			if (adapter != null)
-				wndChart = new WndChart();
 
 			timerLive.Elapsed += timerLive_Elapsed;
 			timerLive.Start();
@@ -117,10 +115,13 @@ namespace SyviTia
 			if (current == null)
 				return;
 			current.isLiveChartReset = true;
-			// Until the statistics window exists, its ChartView opens the log itself, after it has
-			// imported the logs of an older edition.
+			// The statistics window is made once the first adapter is chosen: its ChartView imports
+			// the logs of an older edition, then opens the adapter's log and writes it once a
+			// minute from now on. Later changes only open the new adapter's log.
 			if (current.wndChart != null)
 				ChartView.openAdapter();
+			else
+				current.wndChart = new WndChart();
 		}
 
 		/// <summary>
@@ -208,16 +209,32 @@ namespace SyviTia
 		}
 
 		/// <summary>
-		/// DetailView has no window of its own, so it goes into a glass window.
+		/// DetailView has no window of its own, so it goes into a glass window. The window is made
+		/// once, so one DetailView with its counters runs.
 		/// </summary>
-		private static void openDetails()
+		private void openDetails()
 		{
-			IoWPFGlassWnd wnd = new IoWPFGlassWnd();
-			wnd.Title = "Details";
-			wnd.Width = 420;
-			wnd.Height = 500;
-			wnd.Content = new DetailView();
-			wnd.Show();
+			if (wndDetails == null)
+			{
+				wndDetails = new WndDetails();
+				wndDetails.Title = "Details";
+				wndDetails.Width = 420;
+				wndDetails.Height = 500;
+				wndDetails.Content = new DetailView();
+			}
+			wndDetails.Show();
+		}
+
+		/// <summary>
+		/// The details window is only hidden on close, as WndChart is, so it can be shown again.
+		/// </summary>
+		class WndDetails : IoWPFGlassWnd
+		{
+			protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
+			{
+				e.Cancel = true;
+				Hide();
+			}
 		}
 	}
 }

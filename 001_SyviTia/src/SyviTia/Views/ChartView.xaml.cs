@@ -332,7 +332,7 @@ namespace SyviTia.Views {
 					tsDate = DateTime.Now;
 					for ( int i = 0; i < 24; i++ ) {
 						DateTime tsStart = new DateTime(cd.Year, cd.Month, cd.Day, i, 0, 0);
-						DateTime tsEnd = new DateTime(cd.Year, cd.Month, cd.Day, i, 59, 00);
+						DateTime tsEnd = new DateTime(cd.Year, cd.Month, cd.Day, i, 59, 59);
 						int vDn = 0;
 						int vUp = 0;
 						// Every bucket scans the whole data list, so the cost is buckets times

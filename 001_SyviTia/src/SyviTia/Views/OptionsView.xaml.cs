@@ -19,7 +19,9 @@ namespace SyviTia.Views
 		{
 			networkPreferences.Apply();
 			colorPreferences.Apply();
-			Application.Current.MainWindow.Topmost = IoTracePreferences.formOnTop;
+			// At exit the main window is closed first and gone by the time this window closes.
+			if (Application.Current.MainWindow != null)
+				Application.Current.MainWindow.Topmost = IoTracePreferences.formOnTop;
 		}
 
 		public void Cancel()

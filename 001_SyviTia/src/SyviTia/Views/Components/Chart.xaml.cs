@@ -81,6 +81,14 @@ namespace SyviTia.Views.Components
 				data[i].DataValues[1].Label = Math.Round(p.Up * 0.001,1) + " MB";
 				i++;
 			});
+			// Rows past the entries, such as the 29th to 31st in February, show 0.
+			for (; i < data.Count; i++)
+			{
+				data[i].DataValues[0].Value = 0;
+				data[i].DataValues[1].Value = 0;
+				data[i].DataValues[0].Label = "";
+				data[i].DataValues[1].Label = "";
+			}
 
 			// The scale starts from 0, so all-zero data leaves MaxValue at 0.
 			chartValues.MaxValue = maxValue;

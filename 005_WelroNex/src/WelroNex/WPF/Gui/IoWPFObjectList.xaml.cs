@@ -364,6 +364,9 @@ namespace WelroNex.WPF.Gui
         {
             try
             {
+                //Clear selection
+                SelectedControls.Clear();
+
                 //Clear groups
                 cleanUpGroups();
 
