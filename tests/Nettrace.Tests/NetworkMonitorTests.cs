@@ -72,7 +72,7 @@ namespace Nettrace.Tests
         }
 
         [Fact]
-        public void Monitor_AdapterGoneWhileSampling_ShowsNoSpeedAndKeepsTotals()
+        public async Task Monitor_AdapterGoneWhileSampling_ShowsNoSpeedAndKeepsTotals()
         {
             NetworkAdapter loopback = NetworkAdapter.GetAdapters().Single(p => p.Name == "lo");
             var monitor = new NetworkMonitor();
@@ -88,7 +88,7 @@ namespace Nettrace.Tests
             Thread.Sleep(1100);
             double dnSum = monitor.DnSum, upSum = monitor.UpSum;
             Thread.Sleep(1100);
-            traffic.Wait();
+            await traffic;
 
             Assert.Equal(0, monitor.DnSpeed);
             Assert.Equal(0, monitor.UpSpeed);
