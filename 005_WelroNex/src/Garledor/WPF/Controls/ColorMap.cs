@@ -53,6 +53,7 @@ namespace Garledor.WPF.Controls
         public ColorMap()
         {
             SizeChanged += OnSizeChanged;
+            SelectedColor = new NotifiedColor(255, 255, 255);
         }
 
         static ColorMap()
@@ -230,7 +231,7 @@ namespace Garledor.WPF.Controls
 
             // Before the template is applied there is no size to map against, so position and hue
             // are left as they are.
-            if (imageBorder != null)
+            if (imageBorder != null && newValue != null)
             {
                 var hColor = HColor;
                 Position = colorMapHelper.GetPosition(out hColor,

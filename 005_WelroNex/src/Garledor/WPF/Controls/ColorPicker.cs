@@ -45,8 +45,7 @@ namespace Garledor.WPF.Controls
 
     #region SelectedColor Dependency Property
     /// <summary>
-    /// A reference-type default in metadata is one instance shared by every ColorPicker that has no
-    /// SelectedColor of its own.
+    /// Each ColorPicker sets its own NotifiedColor in its constructor; the metadata default is shared.
     /// </summary>
     public static readonly DependencyProperty SelectedColorProperty =
         DependencyProperty.Register("SelectedColor", typeof(NotifiedColor), typeof(ColorPicker), new UIPropertyMetadata(new NotifiedColor()));
@@ -68,6 +67,7 @@ namespace Garledor.WPF.Controls
     public ColorPicker()
     {
       this.Loaded += new RoutedEventHandler(OnColorPickerLoaded);
+      SelectedColor = new NotifiedColor();
     }
 
     private void OnColorPickerLoaded(object sender, RoutedEventArgs e)

@@ -108,10 +108,9 @@ namespace WelroNex.WPF.Gui
          // A second drag while one is running is ignored rather than nested.
          if (IsInAction) return;
 
-         initDrag(source);
-
          try
          {
+            initDrag(source);
             // DoDragDrop blocks until the drop ends; endDrag in finally always starts the
             // shrink-out, which later disposes the window.
             DragDrop.DoDragDrop(source, ioRefDragObj, allowedEffects);
@@ -130,10 +129,9 @@ namespace WelroNex.WPF.Gui
       {
          if (IsInAction) return;
 
-         initDrag(source);
-
          try
          {
+            initDrag(source);
             DragDrop.DoDragDrop(source, dragObj, allowedEffects);
          }
          catch (Exception ex)
@@ -229,9 +227,9 @@ namespace WelroNex.WPF.Gui
          Background = viewboxBrush1;
          Background.Opacity = 0.75;
 
-         // Starts at the source's content size, then grows to 1.5 times it over 0.25 s.
-         double width = VisualTreeHelper.GetContentBounds(source as Visual).Width;
-         double height = VisualTreeHelper.GetContentBounds(source as Visual).Height;
+         // Starts at the size of the source and its children, then grows to 1.5 times it over 0.25 s.
+         double width = VisualTreeHelper.GetDescendantBounds(source as Visual).Width;
+         double height = VisualTreeHelper.GetDescendantBounds(source as Visual).Height;
          Width = width;
          Height = height;
          DoubleAnimation dblAnimation0 = new DoubleAnimation

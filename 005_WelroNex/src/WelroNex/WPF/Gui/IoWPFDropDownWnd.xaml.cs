@@ -127,6 +127,7 @@ namespace WelroNex.WPF.Gui
             // A new delegate for the same instance method compares equal, so this removes the
             // handler added in the constructor.
             IoWPFPreferences.ColorsChanged -= new EventHandler(IoWPFPreferences_ColorsChanged);
+            base.OnClosed(e);
         }
 
         /// <summary>

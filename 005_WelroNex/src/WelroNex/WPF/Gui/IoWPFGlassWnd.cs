@@ -102,7 +102,9 @@ namespace WelroNex.WPF.Gui
         }
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
         {
-            Dispose();
+            base.OnClosing(e);
+            if (!e.Cancel)
+                Dispose();
         }
 
         void IoWPFPreferences_ColorsChanged(object sender, EventArgs e)

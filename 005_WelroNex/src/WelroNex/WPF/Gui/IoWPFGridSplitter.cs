@@ -33,10 +33,11 @@ namespace WelroNex.WPF.Gui
         public IoWPFGridSplitter()
         {
             setColors();
-            // Subscribes to a static event and never unsubscribes, so the preferences keep every
+            // Follows the static event only while loaded, so the preferences keep no removed
             // splitter alive.
-            IoWPFPreferences.ColorsChanged +=
-                new EventHandler(IoWPFPreferences_ColorsChanged);
+            Loaded += (s, e) => { IoWPFPreferences.ColorsChanged -= IoWPFPreferences_ColorsChanged; IoWPFPreferences.ColorsChanged +=
+                new EventHandler(IoWPFPreferences_ColorsChanged); setColors(); };
+            Unloaded += (s, e) => IoWPFPreferences.ColorsChanged -= IoWPFPreferences_ColorsChanged;
 
             Background = null;
         }

@@ -461,6 +461,7 @@ namespace WelroNex.WPF.Gui
             {
             }
             Items.Remove(obj);
+            SelectedControls.Remove(obj);
             QuickSearch(quickSearchString);
 
         }
@@ -554,9 +555,10 @@ namespace WelroNex.WPF.Gui
                 //Search Groups
                 if (this.Container != null)
                 {
+                    groups.ForEach(p => p.IsForceVisibility = false);
                     foreach (IIoWPFGroupPanel group in groups)
                     {
-                        // Groups that a nested match has forced visible are skipped, so they are
+                        // Groups that a nested match of this search has forced visible are skipped, so they are
                         // not collapsed for holding no direct visible items.
                         if (!group.IsForceVisibility)
                         {
@@ -608,11 +610,11 @@ namespace WelroNex.WPF.Gui
                     }
                 }
 
-                // Like ExpandGroup, this expects only group panels in Container. IsForceVisibility
-                // is not reset here.
-                foreach (IIoWPFGroupPanel group in Container.Children)
+                // Every group, nested ones included, is shown again and loses its forced flag.
+                foreach (IIoWPFGroupPanel group in groups)
                 {
                     group.Visibility = Visibility.Visible;
+                    group.IsForceVisibility = false;
                 }
             }
         }
@@ -811,6 +813,7 @@ namespace WelroNex.WPF.Gui
         #region addObject
         void addItem(IoWPFControl obj)
         {
+            obj.Click -= obj_Click;
             obj.Click += new RoutedEventHandler(obj_Click);
 
             // This compares against the raw GroupId while createGroup stores the cleaned id; a
@@ -819,6 +822,7 @@ namespace WelroNex.WPF.Gui
             {
                 IIoWPFGroupPanel groupContainer = createGroup(obj.GroupId, obj.GroupId, Container, obj);
                 groupContainer.Container.Children.Add(obj);
+                groupContainer.Container.Visibility = Visibility.Visible;
             }
             else
             {
@@ -827,6 +831,7 @@ namespace WelroNex.WPF.Gui
                     if (group.GroupID == obj.GroupId)
                     {
                         group.Container.Children.Add(obj);
+                        group.Container.Visibility = Visibility.Visible;
                         break;
                     }
                 }
@@ -846,19 +851,20 @@ namespace WelroNex.WPF.Gui
             {
                 ((StackPanel)Items[i].Parent).Children.Remove(Items[i]);
             }
-            // Items stay in Items; they are only re-parented into fresh groups. The old groups are
-            // dropped without being disposed.
+            // The given list becomes Items; its controls are only re-parented into fresh groups. The
+            // old groups are dropped without being disposed.
             Container.Children.Clear();
             groups.Clear();
             if (obj == null)
             {
                 return;
             }
+            Items = obj;
             for (int i = 0; i < obj.Count; i++)
             {
                 // Items are re-added without going through Add, so their Index values stay as they
-                // were. The obj_Click handler is attached again each time, and the current search
-                // is not re-applied.
+                // were. addItem attaches the obj_Click handler once, and the current search is not
+                // re-applied.
                 addItem(obj[i]);
             }
         }

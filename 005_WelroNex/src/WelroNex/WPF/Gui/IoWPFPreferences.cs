@@ -274,16 +274,15 @@ namespace WelroNex.WPF.Gui
         }
 
         /// <summary>
-        /// This reads colorControlBkg directly without the initialize check, so it throws if no
-        /// brush getter or colour setter has run first.
+        /// Fades the control background to transparent.
         /// </summary>
         public static LinearGradientBrush BrushGanttFadeOut
         {
             get 
             {
                 LinearGradientBrush b = new LinearGradientBrush();
-                Color c1 = colorControlBkg.Color;
-                Color c2 = colorControlBkg.Color;
+                Color c1 = ColorControlBkg.Color;
+                Color c2 = ColorControlBkg.Color;
                 c2.A = 0;
                 // The control background stays solid until 75% of the way along, then fades to
                 // transparent at the end.

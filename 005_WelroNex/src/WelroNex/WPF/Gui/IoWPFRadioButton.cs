@@ -42,9 +42,8 @@ namespace WelroNex.WPF.Gui
                 if (!(value == foundHighlight))
                 {
                     foundHighlight = value;
-                    // A null value is not equal to the empty string, so null still turns the
-                    // highlight on, and OnRender would then call IndexOf with null.
-                    if (foundHighlight != "")
+                    // A null value clears the highlight like the empty string.
+                    if (!string.IsNullOrEmpty(foundHighlight))
                     {
                         drawHighlight = true;
                     }

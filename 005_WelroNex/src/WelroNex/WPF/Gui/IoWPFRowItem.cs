@@ -21,10 +21,10 @@ namespace WelroNex.WPF.Gui
 			get { return id; }
 			set
 			{
-				if (id % 2 == 0)
+				if (value % 2 == 0)
 					Alt = true;
-
-				Alt = false;
+				else
+					Alt = false;
 				id = value;
 			}
 		}

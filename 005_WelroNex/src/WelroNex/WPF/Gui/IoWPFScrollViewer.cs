@@ -251,6 +251,8 @@ namespace WelroNex.WPF.Gui {
     double scrollSpeedY = 0;
 
     private void timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e) {
+      // The viewport is read on the UI thread, so a tick from the timer thread is posted there.
+      if (!Dispatcher.CheckAccess()) { Sync((object p) => timer_Elapsed(sender, e)); return; }
       if (ViewportHeight > 0 && ViewportWidth > 0) {
         // A press whose last position lies beyond the viewport (on the scroll bars) disables
         // auto-scroll until the next press.

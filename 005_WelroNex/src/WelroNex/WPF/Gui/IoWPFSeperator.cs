@@ -30,7 +30,9 @@ namespace WelroNex.WPF.Gui
         public IoWPFSeperator()
         {
             setColors();
-            IoWPFPreferences.ColorsChanged += IoWPFPreferences_ColorsChanged;
+            // Subscribed while loaded; Unloaded calls Dispose, so a removed separator is not held.
+            Loaded += (s, e) => { Dispose(); IoWPFPreferences.ColorsChanged += IoWPFPreferences_ColorsChanged; setColors(); };
+            Unloaded += (s, e) => Dispose();
         }
 
         void IoWPFPreferences_ColorsChanged(object sender, System.EventArgs e)

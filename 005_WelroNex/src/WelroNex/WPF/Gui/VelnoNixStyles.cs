@@ -32,7 +32,7 @@ namespace WelroNex.WPF.Gui {
         public static SolidColorBrush BrushBorderA = new SolidColorBrush();
         public static SolidColorBrush BrushBorderFocused = new SolidColorBrush();
         public static SolidColorBrush BrushBorderAFocused = new SolidColorBrush();
-        public static SolidColorBrush BrushGrayOut = new SolidColorBrush();
+        public static SolidColorBrush BrushGrayOut;
 
         private static string valueBrushRowItemBkg = string.Empty;
         public static SolidColorBrush BrushRowItemBkg;
@@ -243,9 +243,7 @@ namespace WelroNex.WPF.Gui {
         }
 
         public static void CreateGrayOut(out Brush brushGrayOut) {
-            // The field is set when the class is initialised, so it is never null and this branch
-            // never runs. The method therefore always returns that empty brush and never reads
-            // ColorFormBkg.
+            // The first call builds the brush from ColorFormBkg; later calls reuse it.
             if (BrushGrayOut == null) {
                 var c1 = IoWPFPreferences.ColorFormBkg.Color;
                 c1.A = 100;

@@ -90,6 +90,13 @@ namespace WelroNex.WPF.Gui
                 e.OldItems.OfType<UIElement>().ToList().ForEach(p => spSyncActions.Children.Remove(p));
                 e.OldItems.OfType<IDisposable>().ToList().ForEach(p => p.Dispose());
             }
+
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                //a cleared collection gives no old items, so every shown item goes
+                spSyncActions.Children.OfType<IDisposable>().ToList().ForEach(p => p.Dispose());
+                spSyncActions.Children.Clear();
+            }
         }
 
         /// <summary>

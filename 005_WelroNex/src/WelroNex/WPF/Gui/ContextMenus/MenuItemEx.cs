@@ -24,20 +24,20 @@ namespace WelroNex.WPF.Gui.ContextMenus
         /// The vertical align of the text.
         /// </summary>
         [Bindable(true)]
-        public VerticalAlignment VerticalContentAlignment
+        public new VerticalAlignment VerticalContentAlignment
         {
-            set;
-            get;
+            set { base.VerticalContentAlignment = value; }
+            get { return base.VerticalContentAlignment; }
         }
 
         /// <summary>
         /// The horizontal align of the text.
         /// </summary>
         [Bindable(true)]
-        public HorizontalAlignment HorizontalContentAlignment
+        public new HorizontalAlignment HorizontalContentAlignment
         {
-            set;
-            get;
+            set { base.HorizontalContentAlignment = value; }
+            get { return base.HorizontalContentAlignment; }
         }
 
         /// <summary>

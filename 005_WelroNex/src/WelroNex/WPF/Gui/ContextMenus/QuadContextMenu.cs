@@ -251,29 +251,28 @@ namespace WelroNex.WPF.Gui.ContextMenus
 
         private void items1_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            registerItems(ic1, e.NewItems, e.OldItems);
+            registerItems(ic1, e.NewItems, e.Action == NotifyCollectionChangedAction.Reset ? ic1.Items.Cast<object>().ToList() : e.OldItems);
         }
 
         private void items2_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            registerItems(ic2, e.NewItems, e.OldItems);
+            registerItems(ic2, e.NewItems, e.Action == NotifyCollectionChangedAction.Reset ? ic2.Items.Cast<object>().ToList() : e.OldItems);
         }
 
         private void items3_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            registerItems(ic3, e.NewItems, e.OldItems);
+            registerItems(ic3, e.NewItems, e.Action == NotifyCollectionChangedAction.Reset ? ic3.Items.Cast<object>().ToList() : e.OldItems);
         }
         
         private void items4_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            registerItems(ic4, e.NewItems, e.OldItems);
+            registerItems(ic4, e.NewItems, e.Action == NotifyCollectionChangedAction.Reset ? ic4.Items.Cast<object>().ToList() : e.OldItems);
         }
 
         /// <summary>
         /// Mirrors one Items collection into its ItemsControl and keeps the click and hover
         /// handlers attached only to MenuItems that are currently shown. A Reset notification
-        /// carries no OldItems, so a Clear() on the collection leaves the controls and handlers in
-        /// place; Dispose removes items one by one for this reason.
+        /// carries no OldItems, so its handlers pass every shown item as old.
         /// </summary>
         private void registerItems(System.Windows.Controls.ItemsControl items, IList newItems, IList oldItems)
         {

@@ -100,7 +100,7 @@ namespace WelroNex.WPF.Gui.ContextMenus
     public ObservableCollection<FrameworkElement> Items
     {
       get { return items; }
-      set { items = value; }
+      set { items.CollectionChanged -= items_CollectionChanged; items = value; items.CollectionChanged += items_CollectionChanged; }
     }
     #endregion Properties
 

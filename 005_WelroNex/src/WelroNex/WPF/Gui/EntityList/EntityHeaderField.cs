@@ -95,9 +95,9 @@ namespace WelroNex.WPF.Gui.EntityList
 		{
 			base.Dispose();
 
-			if (miSort != null) miSort.Click -= miSort_Click;
-			if (miSortDec != null) miSortDec.Click -= miSortDec_Click;
-			if (miGroup != null) miGroup.Click -= miGroup_Click;
+			if (miSort != null) { miSort.Click -= miSort_Click; miSort.Icon = null; }
+			if (miSortDec != null) { miSortDec.Click -= miSortDec_Click; miSortDec.Icon = null; }
+			if (miGroup != null) { miGroup.Click -= miGroup_Click; miGroup.Icon = null; }
 		}
 
 		protected override void OnPreviewMouseDown(MouseButtonEventArgs e)
@@ -123,10 +123,10 @@ namespace WelroNex.WPF.Gui.EntityList
 		{
 			menu = new ContextMenu();
 
-			// Unhook the previous items before replacing them, so discarded items keep no handler.
-			if (miSort != null) miSort.Click -= miSort_Click;
-			if (miSortDec != null) miSortDec.Click -= miSortDec_Click;
-			if (miGroup != null) miGroup.Click -= miGroup_Click;
+			// Unhook the previous items before replacing them, so discarded items keep no handler and give back their icons.
+			if (miSort != null) { miSort.Click -= miSort_Click; miSort.Icon = null; }
+			if (miSortDec != null) { miSortDec.Click -= miSortDec_Click; miSortDec.Icon = null; }
+			if (miGroup != null) { miGroup.Click -= miGroup_Click; miGroup.Icon = null; }
 
 			if (EntityHeader.IsSortable)
 			{

@@ -22,7 +22,8 @@ namespace WelroNex.WPF.Gui.EntityList
 
 		int count, countL, countUI;
 
-		public static readonly DependencyProperty DataProperty = DependencyProperty.RegisterAttached("Data", typeof(object), typeof(EntityItemTemplate));
+		public static readonly DependencyProperty DataProperty = DependencyProperty.RegisterAttached("Data", typeof(object), typeof(EntityItemTemplate),
+			new PropertyMetadata((d, e) => { var row = d as EntityItemTemplate; if (row != null && row.data != e.NewValue) row.Data = e.NewValue; }));
 
 		public virtual void Dispose() {
 			foreach (IDisposable d in this.Children.OfType<IDisposable>()) {

@@ -124,10 +124,10 @@ namespace WelroNex.WPF.Gui.EntityList
             editor.SelectedValue = Value.ToString();
             editor.SelectionChanged += new SelectionChangedEventHandler(editor_SelectionChanged);
 
-            // The first member is assigned with OnSetValue suppressed, so the label and edit mode
-            // stay untouched.
+            // The member equal to the stored value is assigned with OnSetValue suppressed, so the
+            // label and edit mode stay untouched.
             ignoreOnSetValue = true;
-            Value = dict.ElementAt(0).Value;
+            Value = dict.Values.FirstOrDefault(v => v.Equals(Value)) ?? Value;
             ignoreOnSetValue = false;
         }
 

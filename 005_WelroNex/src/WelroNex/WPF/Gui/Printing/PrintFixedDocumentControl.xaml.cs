@@ -131,7 +131,7 @@ namespace WelroNex.WPF.Gui.Printing
                         ViewboxUnits = BrushMappingMode.RelativeToBoundingBox,
                         Viewbox = new Rect(ps.Width / (cc.Width * scale) * i,
                                             ps.Height / (cc.Height * scale) * j,
-                                            ps.Height / cc.Height,
+                                            ps.Width / (cc.Width * scale),
                                             ps.Height / (cc.Height * scale)),
                         Viewport = new Rect(0, 0, 1, 1)
                     };
