@@ -210,9 +210,8 @@ namespace SyviTia
 
             #region Selection
             string str = "";
-            // When start equals end, neither branch runs. The positions and the label then stay as
-            // the last render left them or as their initial zero and empty values.
-            if (selStart < selEnd)
+            // When start equals end, both positions collapse onto that index.
+            if (selStart <= selEnd)
             {
                 selStartPos = selStart * indexRatio;
                 selEndPos = selEnd * indexRatio;

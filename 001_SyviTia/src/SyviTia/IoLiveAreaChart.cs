@@ -124,7 +124,7 @@ namespace SyviTia {
 				// only; download and upload share this one scale.
 				MaxValue = 0d;
 				LiveData.Insert(0, new IoLiveAreaValue { ValDn = valueDn, ValUp = valueUp, ValCpu = valueCp });
-				LiveData.RemoveAt(RESOLUTION - 1);
+				LiveData.RemoveAt(RESOLUTION);
 				// While frozen the data still scrolls, but averages, bars and peak keep their last
 				// values for analysis.
 				if (IsFrozen) return;

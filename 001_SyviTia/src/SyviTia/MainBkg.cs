@@ -28,8 +28,16 @@ namespace SyviTia {
 		double w, h;
 
 		public MainBkg() {
-			IoWPFPreferences.ColorsChanged += new EventHandler(IoWPFPreferences_ColorsChanged);
-			IoWPFPreferences.AeroGlassCompositionChanged += new EventHandler(IoWPFPreferences_AeroGlassCompositionChanged);
+			// The static events are followed only while loaded, so they hold no removed background.
+			Loaded += (s, e) => {
+				IoWPFPreferences.ColorsChanged += new EventHandler(IoWPFPreferences_ColorsChanged);
+				IoWPFPreferences.AeroGlassCompositionChanged += new EventHandler(IoWPFPreferences_AeroGlassCompositionChanged);
+				IoWPFPreferences_ColorsChanged(null, null);
+			};
+			Unloaded += (s, e) => {
+				IoWPFPreferences.ColorsChanged -= new EventHandler(IoWPFPreferences_ColorsChanged);
+				IoWPFPreferences.AeroGlassCompositionChanged -= new EventHandler(IoWPFPreferences_AeroGlassCompositionChanged);
+			};
 			// Applies the current colours at once, since neither event may fire before the first
 			// render.
 			IoWPFPreferences_ColorsChanged(null, null);

@@ -115,7 +115,7 @@ namespace SyviTia.Views {
 		}
 
 		void dpDate_SelectedDatesChanged(object sender, SelectionChangedEventArgs e) {
-			cd = dpDate.SelectedDate.Value;
+			cd = dpDate.SelectedDate ?? cd;
 			drawStat();
 		}
 		
@@ -332,7 +332,7 @@ namespace SyviTia.Views {
 					tsDate = DateTime.Now;
 					for ( int i = 0; i < 24; i++ ) {
 						DateTime tsStart = new DateTime(cd.Year, cd.Month, cd.Day, i, 0, 0);
-						DateTime tsEnd = new DateTime(cd.Year, cd.Month, cd.Day, i, 59, 59);
+						DateTime tsEnd = tsStart.AddHours(1);
 						int vDn = 0;
 						int vUp = 0;
 						// Every bucket scans the whole data list, so the cost is buckets times
@@ -340,7 +340,7 @@ namespace SyviTia.Views {
 						for ( int k = 0; k < data.Count; k++ ) {
 							try {
 								DateTime ts = new DateTime(data[k].Ts);
-								if ( ts.Ticks > tsStart.Ticks && ts.Ticks < tsEnd.Ticks ) {
+								if ( ts.Ticks >= tsStart.Ticks && ts.Ticks < tsEnd.Ticks ) {
 									vDn = vDn + data[k].Dn;
 									vUp = vUp + data[k].Up;
 								}
@@ -353,20 +353,20 @@ namespace SyviTia.Views {
 						chartData.Add( new ChartData( vDn, vUp, legTime[i] ) );
 					}
 					DateTime now = new DateTime(DateTime.Now.Ticks);
-					Console.WriteLine( "time needed: " + (tsDate - now) );
+					Console.WriteLine( "time needed: " + (now - tsDate) );
 					break;
 				case ChartBreakdown.Month:
 					// The bucket count follows the month length, e.g. 29 buckets for February
 					// 2024, and the averages divide by that count.
 					for ( int i = 1; i <= DateTime.DaysInMonth( cd.Year, cd.Month ); i++ ) {
 						DateTime tsStart = new DateTime(cd.Year, cd.Month, i, 0, 0, 0);
-						DateTime tsEnd = new DateTime(cd.Year, cd.Month, i, 23, 59, 59);
+						DateTime tsEnd = tsStart.AddDays(1);
 						int vDn = 0;
 						int vUp = 0;
 						for ( int k = 0; k < data.Count; k++ ) {
 							try {
 								DateTime ts = new DateTime(data[k].Ts);
-								if ( ts.Ticks > tsStart.Ticks && ts.Ticks < tsEnd.Ticks ) {
+								if ( ts.Ticks >= tsStart.Ticks && ts.Ticks < tsEnd.Ticks ) {
 									vDn = vDn + data[k].Dn;
 									vUp = vUp + data[k].Up;
 								}
@@ -381,13 +381,13 @@ namespace SyviTia.Views {
 					for ( int i = 0; i < 12; i++ ) {
 						Console.WriteLine( i );
 						DateTime tsStart = new DateTime(cd.Year, i + 1, 1);
-						DateTime tsEnd = new DateTime(cd.Year, i + 1, DateTime.DaysInMonth(cd.Year, i + 1), 23, 59, 59);
+						DateTime tsEnd = tsStart.AddMonths(1);
 						int vDn = 0;
 						int vUp = 0;
 						for ( int k = 0; k < data.Count; k++ ) {
 							try {
 								DateTime ts = new DateTime(data[k].Ts);
-								if ( ts.Ticks > tsStart.Ticks && ts.Ticks < tsEnd.Ticks ) {
+								if ( ts.Ticks >= tsStart.Ticks && ts.Ticks < tsEnd.Ticks ) {
 									vDn = vDn + data[k].Dn;
 									vUp = vUp + data[k].Up;
 								}

@@ -55,13 +55,13 @@ namespace SyviTia.Views
         {
             // The last argument is a scale factor applied to the raw counter value; for example,
             // 0.000001 turns 2,000,000 bytes into 2 Mb.
-            availableItems.Add(new InfoItem("Memory", "Memory", "% Committed Bytes In Use", "F2", "%", 0.0001f));
+            availableItems.Add(new InfoItem("Memory", "Memory", "% Committed Bytes In Use", "F2", "%", 1f));
             availableItems.Add(new InfoItem("Memory", "Memory", "Available MBytes", "F2", "Mb", 1f));
             availableItems.Add(new InfoItem("Memory", "Memory", "Commit Limit", "F2", "Mb", 0.000001f));
             availableItems.Add(new InfoItem("Memory", "Memory", "Committed Bytes", "F2", "Mb", 0.000001f));
 
-			// Scale 0.001 shows a counter value of 3,400 as 3.40 MHz.
-			availableItems.Add(new InfoItem("System", "ProcessorPerformance", "Processor Frequency", "F2", "MHz", 0.001f));
+			// The counter already reports MHz, so 3,400 shows as 3400.00 MHz.
+			availableItems.Add(new InfoItem("System", "ProcessorPerformance", "Processor Frequency", "F2", "MHz", 1f));
 
 			availableItems.Add(new InfoItem("System", "Processor", "DPC Rate", "F2", "Rate", 1f));
             availableItems.Add(new InfoItem("System", "Processor", "DPCs Queued/sec", "F2", "DPC/Sec", 1f));

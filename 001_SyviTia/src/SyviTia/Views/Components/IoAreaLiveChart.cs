@@ -81,9 +81,9 @@ namespace SyviTia.Views.Components {
 		public void AddValue(double val) {
 			MaxValue = 0;
 			LiveData.Insert(0, val);
-			// After the insert the list holds 151 items, so this removes the second last one and
-			// the oldest sample at 150 stays; the count stays at 150.
-			LiveData.RemoveAt(RESOLUTION - 1);
+			// After the insert the list holds 151 items, so this removes the oldest sample at 150;
+			// the count stays at 150.
+			LiveData.RemoveAt(RESOLUTION);
 
 			sum = 0;
 			// Peak and sum are recomputed over the whole window on every add; with all values at
@@ -115,8 +115,8 @@ namespace SyviTia.Views.Components {
 			if (w < 1 || h < 1) { return; }
 
 			ratioCpuH = h / 100;
-			// A zero peak makes this infinite, and zero samples then give NaN heights.
-			ratioH = h / MaxValue;
+			// A zero peak draws every sample on the baseline.
+			ratioH = MaxValue > 0 ? h / MaxValue : 0;
 			ratioW = w / RESOLUTION;
 
 			pgOp = new PathGeometry();

@@ -131,10 +131,8 @@ namespace SyviTia.Views.Components
                     }
                     else
                     {
-                        // Returning here leaves the checkboxes showing their previous state and
-                        // skips the selection step.
+                        // The checkboxes below still show the loaded preferences.
                         MessageBox.Show("No network adapters found on this computer.");
-                        return;
                     }
                 }
                 catch
