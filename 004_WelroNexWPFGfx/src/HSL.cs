@@ -139,7 +139,8 @@ namespace WelroNex.WPF.Gfx
             if (r == max) h = (g == min) ? (5.0 + bb) : (1.0 - gg);
             else if (g == max) h = (b == min) ? (1.0 + rr) : (3.0 - bb);
             else h = (r == min) ? (3.0 + gg) : (5.0 - rr);
-            h = h / 6;
+            // Red with equal green and blue gives 6, which is hue 0 again.
+            h = (h / 6) % 1.0;
         }
     }
 

@@ -5,14 +5,14 @@ namespace WelroNex.WPF.Gfx
     public class IoWPFColorUtils
     {
         /// <summary>
-        /// HSL2RGB returns alpha 0, so every method here copies the source alpha back. Scaling hue
-        /// past 1 moves it outside the sextants HSL2RGB handles.
+        /// HSL2RGB returns alpha 0, so every method here copies the source alpha back. A hue scaled
+        /// past 1 wraps around to stay within the sextants HSL2RGB handles.
         /// </summary>
         public static Gfx.Color ReColorH(Gfx.Color c, float power)
         {
             double h = 0.0, s = 0.0, l = 0.0;
             HSL.RGB2HSL(c, out h, out s, out l);
-            h = h * power;
+            h = (h * power) % 1.0;
             Gfx.Color newColor = HSL.HSL2RGB(h, s, l);
             newColor.A = c.A;
             return newColor;
@@ -23,6 +23,8 @@ namespace WelroNex.WPF.Gfx
             double h = 0.0, s = 0.0, l = 0.0;
             HSL.RGB2HSL(c, out h, out s, out l);
             s = s * power;
+            // A saturation above 1 would give negative channels in HSL2RGB.
+            if (s > 1) s = 1;
             Gfx.Color newColor = HSL.HSL2RGB(h, s, l);
             newColor.A = c.A;
             return newColor;

@@ -26,6 +26,9 @@ namespace WelroNex.WPF.Gfx.Animation
             UpdateShaderValue(InputProperty);
             UpdateShaderValue(BoxXProperty);
             UpdateShaderValue(BoxYProperty);
+            UpdateShaderValue(BoxWProperty);
+            UpdateShaderValue(BoxHProperty);
+            UpdateShaderValue(ColorOverlayProperty);
         }
 
         /// <summary>
