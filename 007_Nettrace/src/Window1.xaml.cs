@@ -122,8 +122,12 @@ namespace Nettrace
                 }
                 // The region is turned into a GDI region handle for the window's device context,
                 // as the DWM call expects.
-                bb.hRgnBlur = rgn.GetHrgn(System.Drawing.Graphics.FromHwnd(hWnd));
+                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromHwnd(hWnd))
+                    bb.hRgnBlur = rgn.GetHrgn(g);
                 DwmEnableBlurBehindWindow(hWnd, ref bb);
+                // DWM keeps its own copy, so the handle and the region are released here.
+                rgn.ReleaseHrgn(bb.hRgnBlur);
+                rgn.Dispose();
             }
         }
 
