@@ -23,9 +23,10 @@ namespace System
             }
             catch (Exception ex)
             {
+                // The stream is incomplete, so the original error is passed on.
                 Console.WriteLine(ex.Message);
+                throw;
             }
-            // If writing failed, the stream is incomplete and ReadObject will throw.
             memoryStream.Seek(0, SeekOrigin.Begin);
             object newObject = dcs.ReadObject(memoryStream);
             memoryStream.Close();

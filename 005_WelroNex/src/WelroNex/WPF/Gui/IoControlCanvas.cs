@@ -8,9 +8,9 @@ namespace WelroNex.WPF.Gui
     {
         public IoControlCanvas()
         {
-            // The static event keeps this canvas reachable for as long as the handler stays
-            // subscribed, and it is never unsubscribed.
-            IoWPFPreferences.ColorsChanged += IoGfxPreferences_ColorControlChanged;
+            // Subscribed to the static event only while loaded, so a removed canvas is not held.
+            Loaded += (s, e) => { IoWPFPreferences.ColorsChanged += IoGfxPreferences_ColorControlChanged; IoGfxPreferences_ColorControlChanged(null, null); };
+            Unloaded += (s, e) => IoWPFPreferences.ColorsChanged -= IoGfxPreferences_ColorControlChanged;
             // Applies the current color right away instead of waiting for the first change.
             IoGfxPreferences_ColorControlChanged(null, null);
         }

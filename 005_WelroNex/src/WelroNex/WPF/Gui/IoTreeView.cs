@@ -6,8 +6,9 @@ namespace WelroNex.WPF.Gui
   {
     public IoTreeView()
     {
-      // Static event, so this handler stays registered until it is removed.
-      IoWPFPreferences.ColorsChanged += IoGfxPreferences_ColorControlChanged;
+      // Static event, so this handler is registered only while the tree view is loaded.
+      Loaded += (s, e) => { IoWPFPreferences.ColorsChanged += IoGfxPreferences_ColorControlChanged; InvalidateVisual(); };
+      Unloaded += (s, e) => IoWPFPreferences.ColorsChanged -= IoGfxPreferences_ColorControlChanged;
     }
 
     void IoGfxPreferences_ColorControlChanged(object sender, System.EventArgs e)

@@ -1009,10 +1009,9 @@ namespace WelroNex.WPF.Gui
             if (transparentBackground || hoverAsSelected)
                 InvalidateVisual();
 
-            // Both the fade-in and the fade-out use FadeOutSpeed. FadeInSpeed is not read by this
-            // control.
+            // The fade-in uses FadeInSpeed.
             if (hoverable)
-                applyHoverAnimation(brushHover.Opacity, 1, FadeOutSpeed);
+                applyHoverAnimation(brushHover.Opacity, 1, FadeInSpeed);
         }
 
         protected override void OnMouseLeave(MouseEventArgs e)
@@ -1197,11 +1196,10 @@ namespace WelroNex.WPF.Gui
             this.ft.MaxTextHeight = ActualHeight == 0 ? 1 : ActualHeight;
             this.ft.MaxLineCount = 1;
 
-            // Operator precedence makes this "Image == null || Bottom". With no image, or with the
-            // text below the image, the text may take the full width. Otherwise the image's slot
-            // of imageSize.X + 2 is taken off the width. Example: width 100 with an 18-wide image
-            // leaves 80.
-            if (Image == null || TextVerticalAlignment == System.Windows.VerticalAlignment.Bottom && TextVerticalAlignment != System.Windows.VerticalAlignment.Top)
+            // With no image, or with the text below or above the image, the text may take the full
+            // width. Otherwise the image's slot of imageSize.X + 2 is taken off the width. Example:
+            // width 100 with an 18-wide image leaves 80.
+            if (Image == null || TextVerticalAlignment == System.Windows.VerticalAlignment.Bottom || TextVerticalAlignment == System.Windows.VerticalAlignment.Top)
                 this.ft.MaxTextWidth = ActualWidth == 0 ? 1 : ActualWidth;
             else
                 this.ft.MaxTextWidth = (ActualWidth - (imageSize.X + 2)) > 0 ? (ActualWidth - (imageSize.X + 2)) : 1;
@@ -1361,10 +1359,10 @@ namespace WelroNex.WPF.Gui
                 if (foundHighlight != null && text != null)
                 {
                     int posHighlight;
-                    // Only the text is lowered here, so a search term that contains capitals never
-                    // matches. The index applies to the unmarked text, while the formatted text
-                    // carries a leading "*" when the control is modified.
-                    posHighlight = text.ToLower().IndexOf(foundHighlight);
+                    // Both are lowered, and the index moves past the leading "*" that the formatted
+                    // text carries when the control is modified.
+                    posHighlight = text.ToLower().IndexOf(foundHighlight.ToLower());
+                    if (posHighlight > -1 && isModifyed) posHighlight++;
                     // BuildHighlightGeometry is called only for a non-empty measured text, so a
                     // zero-sized layout never reaches it.
                     if (posHighlight > -1 && formattedText.Height > 0 && formattedText.Width > 0)

@@ -101,13 +101,24 @@ namespace WelroNex.WPF.Gui
                 Background = IoWPFPreferences.ColorControlBkg;
             }
 
-            if (s.VisibleClipBounds.Height > 26)
+            // The clip bounds are device pixels, turned into WPF units here.
+            double w = s.VisibleClipBounds.Width * 96 / dpiX;
+            double h = s.VisibleClipBounds.Height * 96 / dpiY;
+            s.Dispose();
+            if (h > 26)
             {
-                dc.DrawRectangle(brushBkg , null, new Rect(0, 0, s.VisibleClipBounds.Width, s.VisibleClipBounds.Height - 26));
-                dc.DrawRectangle(brushShadow, null, new Rect(0, s.VisibleClipBounds.Height - 26, s.VisibleClipBounds.Width, 6));
-                dc.DrawRectangeStorke(new Rect(0, 0, s.VisibleClipBounds.Width, s.VisibleClipBounds.Height - 26), brushFrg, 1);
+                dc.DrawRectangle(brushBkg , null, new Rect(0, 0, w, h - 26));
+                dc.DrawRectangle(brushShadow, null, new Rect(0, h - 26, w, 6));
+                dc.DrawRectangeStorke(new Rect(0, 0, w, h - 26), brushFrg, 1);
             }
             base.OnRender(dc);
+        }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            // The static event would otherwise keep a closed window alive.
+            IoWPFPreferences.ColorsChanged -= new System.EventHandler(IoWPFPreferences_ColorsChanged);
+            base.OnClosed(e);
         }
     }
 }

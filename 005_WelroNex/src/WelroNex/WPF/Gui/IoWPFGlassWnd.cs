@@ -176,15 +176,18 @@ namespace WelroNex.WPF.Gui
             }
 
             //Manual render, inxead of overriding, to avoid any conflicts
-            //with glass rendering.
-            if (g.VisibleClipBounds.Height > 26)
+            //with glass rendering. The clip bounds are device pixels, turned into WPF units here.
+            double w = g.VisibleClipBounds.Width * 96 / desktopDpiX;
+            double h = g.VisibleClipBounds.Height * 96 / desktopDpiY;
+            g.Dispose();
+            if (h > 26)
             {
                 // Only reached when taller than 26, so every rectangle height here stays positive.
                 // The 6-high shadow sits at the top of the bottom strip.
-                dc.DrawRectangle(brushBkg, null, new Rect(0, 0, g.VisibleClipBounds.Width, g.VisibleClipBounds.Height - 26));
+                dc.DrawRectangle(brushBkg, null, new Rect(0, 0, w, h - 26));
 
-                dc.DrawRectangle(brushShadow, null, new Rect(0, g.VisibleClipBounds.Height - 26, g.VisibleClipBounds.Width, 6));
-                dc.DrawRectangeStorke(new Rect(0, 0, g.VisibleClipBounds.Width, g.VisibleClipBounds.Height - 26), brushFrg, 1.0);
+                dc.DrawRectangle(brushShadow, null, new Rect(0, h - 26, w, 6));
+                dc.DrawRectangeStorke(new Rect(0, 0, w, h - 26), brushFrg, 1.0);
             }
 
             base.OnRender(dc);

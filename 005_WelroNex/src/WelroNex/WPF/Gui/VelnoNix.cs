@@ -160,7 +160,7 @@ namespace WelroNex.WPF.Gui
         {
             if (IsActive)
             {
-                // A move without the left button held ends the drag state.
+                // A move without the left button held ends the selection, as a release would.
                 if (Mouse.LeftButton == MouseButtonState.Pressed)
                 {
                     changeBox();
@@ -169,7 +169,7 @@ namespace WelroNex.WPF.Gui
                     OnGetSelection(0, Host, new Point(0, 0));
                 }
                 else
-                    IsActive = false;
+                    OnEndSelection();
             }
         }
 

@@ -14,7 +14,7 @@ namespace WelroNex.WPF.Gui
         public ObservableCollection<UIElement> Items
         {
             get { return items; }
-            set { items = value; }
+            set { items.CollectionChanged -= Items_CollectionChanged; items = value; items.CollectionChanged += Items_CollectionChanged; }
         }
         AnimationClock scrollClock;
         DoubleAnimation scrollAnimation;
@@ -78,6 +78,14 @@ namespace WelroNex.WPF.Gui
         /// </summary>
         private void Items_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            if (e.Action == NotifyCollectionChangedAction.Move)
+            {
+                //a moved item keeps its element, only its place changes
+                UIElement moved = (UIElement)e.NewItems[0];
+                spSyncActions.Children.Remove(moved);
+                spSyncActions.Children.Insert(e.NewStartingIndex, moved);
+                return;
+            }
             if (e.NewItems != null)
             {
                 e.NewItems.OfType<FrameworkElement>().ToList().ForEach(p => p.HorizontalAlignment = HorizontalAlignment.Center);

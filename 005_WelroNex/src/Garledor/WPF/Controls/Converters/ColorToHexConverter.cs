@@ -40,6 +40,9 @@ namespace Garledor.WPF.Controls.Converters
         /// <returns>A converted value. If the method returns null, the valid null value is used.</returns>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
+            // A partial entry, not six or eight hex digits, leaves the bound colour as it is.
+            int digits = ((string)value).Count(Uri.IsHexDigit);
+            if (digits != 6 && digits != 8) return Binding.DoNothing;
             return ConvertBack((string)value);
         }
 

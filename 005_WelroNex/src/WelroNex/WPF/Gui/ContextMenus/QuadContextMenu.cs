@@ -122,9 +122,8 @@ namespace WelroNex.WPF.Gui.ContextMenus
         }
 
         /// <summary>
-        /// Replacing the collection through this setter does not move the CollectionChanged
-        /// subscription. The new collection's changes are not mirrored, and Dispose then detaches
-        /// from the new instance instead of the old one.
+        /// Replacing the collection through this setter moves the CollectionChanged subscription
+        /// to the new collection.
         /// </summary>
         public ObservableCollection<System.Windows.FrameworkElement> Items1 
         {
@@ -134,7 +133,9 @@ namespace WelroNex.WPF.Gui.ContextMenus
             }
             set
             {
+                items1.CollectionChanged -= items1_CollectionChanged;
                 items1 = value;
+                items1.CollectionChanged += items1_CollectionChanged;
             }
         }
 
@@ -146,7 +147,9 @@ namespace WelroNex.WPF.Gui.ContextMenus
             }
             set
             {
+                items2.CollectionChanged -= items2_CollectionChanged;
                 items2 = value;
+                items2.CollectionChanged += items2_CollectionChanged;
             }
         }
 
@@ -158,7 +161,9 @@ namespace WelroNex.WPF.Gui.ContextMenus
             }
             set
             {
+                items3.CollectionChanged -= items3_CollectionChanged;
                 items3 = value;
+                items3.CollectionChanged += items3_CollectionChanged;
             }
         }
         public ObservableCollection<System.Windows.FrameworkElement> Items4 
@@ -170,7 +175,9 @@ namespace WelroNex.WPF.Gui.ContextMenus
             }
             set
             {
+                items4.CollectionChanged -= items4_CollectionChanged;
                 items4 = value;
+                items4.CollectionChanged += items4_CollectionChanged;
             }
         }
 

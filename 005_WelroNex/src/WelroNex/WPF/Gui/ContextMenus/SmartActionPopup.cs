@@ -119,7 +119,8 @@ namespace WelroNex.WPF.Gui.ContextMenus
 
     private void items_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
     {
-      registerItems(ActionItems, e.NewItems, e.OldItems);
+      // A Reset carries no old items, so every shown item is passed as old.
+      registerItems(ActionItems, e.NewItems, e.Action == NotifyCollectionChangedAction.Reset ? ActionItems.Items.Cast<object>().ToList() : e.OldItems);
     }
 
     /// <summary>

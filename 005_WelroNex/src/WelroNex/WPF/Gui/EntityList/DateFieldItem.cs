@@ -72,9 +72,9 @@ namespace WelroNex.WPF.Gui.EntityList
             if (initialValue == null || initialValue.GetType() != typeof(DateTime))
                 return false;
 	        DateTime starting = (DateTime)initialValue;
-            // Ticks are compared, so a difference of one tick counts as a change; currentValue is
-            // cast with no type check.
-            return (starting.Ticks !=((DateTime)currentValue).Ticks);
+            // Ticks are compared, so a difference of one tick counts as a change; a current value
+            // that is no DateTime counts as a change too.
+            return !(currentValue is DateTime) || (starting.Ticks !=((DateTime)currentValue).Ticks);
         }
 
         #region IStringHighlightable Members
@@ -82,7 +82,7 @@ namespace WelroNex.WPF.Gui.EntityList
         public string FoundHighlight { set {} }
         public string Text
         {
-            get { DatePicker.dateTimePicker.Value.ToString(); return ""; } 
+            get { return DatePicker.dateTimePicker.Value.ToString(); } 
         }
 
         #endregion

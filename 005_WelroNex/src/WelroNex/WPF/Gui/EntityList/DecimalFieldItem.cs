@@ -78,8 +78,8 @@ namespace WelroNex.WPF.Gui.EntityList
 		{
 			base.OnSetValue(value);
 			
-			// A null value throws here.
-			this.Label.Content = value.ToString();
+			// A null value shows as empty.
+			this.Label.Content = value != null ? value.ToString() : "";
 		}
 		public override void OnIsEditMode(bool isEditMode)
 		{
@@ -93,9 +93,9 @@ namespace WelroNex.WPF.Gui.EntityList
 		}
 		public override bool OnCheckChange(object initialValue, object currentValue)
 		{
-			// A change is reported only when the initial value is a non-empty string whose text
-			// differs from the current value. A null current value throws here.
-			return !string.IsNullOrEmpty(initialValue as string)  && !string.IsNullOrEmpty(initialValue as string) && initialValue.ToString() != currentValue.ToString();
+			// A change is reported when the text of the current value differs from the initial one;
+			// null counts as empty text.
+			return System.Convert.ToString(initialValue) != System.Convert.ToString(currentValue);
 		}
 	
 

@@ -136,9 +136,9 @@ namespace WelroNex.WPF.Gui.EntityList
                 if (tempMode != isEditMode)
                 {
                     isEditMode = tempMode;
-                    // The raw request is passed on, not the stored mode, so a field that is not
-                    // editable still gets OnIsEditMode(true) on the first change.
-                    OnIsEditMode(value);
+                    // The stored mode is passed on, so a field that is not editable never shows its
+                    // editor.
+                    OnIsEditMode(isEditMode);
                 }
             }
         }
@@ -311,9 +311,9 @@ namespace WelroNex.WPF.Gui.EntityList
         /// <returns></returns>
         public virtual bool OnCheckChange(object initialValue, object currentValue)
         {
-            // Uses reference equality on objects, so two equal boxed numbers or separate but equal
-            // strings count as changed.
-            return !(initialValue == currentValue);
+            // Compares by value, so two equal boxed numbers or separate but equal strings count as
+            // unchanged.
+            return !(object.Equals(initialValue, currentValue));
         }
 
         /// <summary>
