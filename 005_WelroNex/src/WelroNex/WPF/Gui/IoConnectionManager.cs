@@ -22,6 +22,8 @@ namespace WelroNex.WPF.Gui
       catch { }
       try
       {
+        // The previous overlay's handle is released before a new one is started.
+        if (myProcess != null) myProcess.Dispose();
         myProcess = new Process();
         // The overlay executable is expected beside the application's startup executable.
         myProcess.StartInfo.FileName = Application.StartupPath + "\\IoWPFStatusOverlay.exe";

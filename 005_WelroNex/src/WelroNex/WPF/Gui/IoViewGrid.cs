@@ -17,9 +17,10 @@ namespace WelroNex.WPF.Gui
         public IoViewGrid()
             : base()
         {
-            // The handler is never removed, so the static event holds this grid for the life of
-            // the process.
-            IoWPFPreferences.ColorsChanged += new EventHandler(IoGfxPreferences_ColorControlChanged);
+            // The handler is kept only while the grid is loaded, so the static event holds no
+            // discarded grid.
+            Loaded += (s, e) => { IoWPFPreferences.ColorsChanged += new EventHandler(IoGfxPreferences_ColorControlChanged); IoGfxPreferences_ColorControlChanged(null, null); };
+            Unloaded += (s, e) => IoWPFPreferences.ColorsChanged -= new EventHandler(IoGfxPreferences_ColorControlChanged);
             IoGfxPreferences_ColorControlChanged(null, null);
         }
 

@@ -5,12 +5,13 @@ namespace WelroNex.WPF.Gui {
 
     public class IoWPFBaseLabel : System.Windows.Controls.Label {
         /// <summary>
-        /// Subscribes to the static ColorsChanged event and never unsubscribes. Because of that,
-        /// every label stays alive for as long as the preferences do.
+        /// Follows the static ColorsChanged event only while loaded, so the preferences keep no
+        /// discarded label alive.
         /// </summary>
         public IoWPFBaseLabel() {
             setColors();
-            IoWPFPreferences.ColorsChanged += new System.EventHandler(IoWPFPreferences_ColorsChanged);
+            Loaded += (s, e) => { IoWPFPreferences.ColorsChanged += new System.EventHandler(IoWPFPreferences_ColorsChanged); setColors(); };
+            Unloaded += (s, e) => IoWPFPreferences.ColorsChanged -= new System.EventHandler(IoWPFPreferences_ColorsChanged);
         }
 
         private void IoWPFPreferences_ColorsChanged(object sender, System.EventArgs e) {

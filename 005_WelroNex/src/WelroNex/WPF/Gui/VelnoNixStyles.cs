@@ -26,6 +26,7 @@ namespace WelroNex.WPF.Gui {
         private static string valueBrushBorder = string.Empty;
         private static string valueBrushBorderFocused = string.Empty;
         public static LinearGradientBrush BrushBkg = new LinearGradientBrush();
+        private static readonly object brushBkgLock = new object();
         public static LinearGradientBrush BrushSelectedBkg = new LinearGradientBrush();
 
         public static SolidColorBrush BrushBorder = new SolidColorBrush();
@@ -58,7 +59,7 @@ namespace WelroNex.WPF.Gui {
             if (BrushBkg != null && IoWPFPreferences.ColorBase.Color.ToString() == valueBrushBkg)
                 brushBkg = BrushBkg;
             else
-                lock (BrushBkg) {
+                lock (brushBkgLock) {
                     BrushBkg = new LinearGradientBrush();
 
                     // The four stops run from the base colour at 0 to a value of 0.3 at offset

@@ -130,7 +130,8 @@ namespace WelroNex.WPF.Gui
             {
                 if (p + e.Delta < -1 * spSyncActions.ActualHeight + cMiddle.ActualHeight)
                 {
-                    p = -1 * spSyncActions.ActualHeight + cMiddle.ActualHeight;
+                    // Content shorter than the view stays at the top.
+                    p = Math.Min(0, -1 * spSyncActions.ActualHeight + cMiddle.ActualHeight);
                 }
                 else
                 {

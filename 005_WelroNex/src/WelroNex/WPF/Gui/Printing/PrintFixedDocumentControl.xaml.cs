@@ -109,12 +109,12 @@ namespace WelroNex.WPF.Gui.Printing
             fd.PrintTicket = ticket;
 
             int page = 1;
-            // Rows use floor(height * scale / page height) + 1. A canvas of 2000 by 2000 at scale
-            // 1 with 600 by 1000 pages gives 3 rows of 4 tiles, 12 pages; an exact fit still adds
-            // one extra row or column.
-            for (int j = 0; j < Math.Floor(cc.Height * scale / ps.Height) + 1; j ++)
+            // Rows use ceiling(height * scale / page height). A canvas of 2000 by 2000 at scale
+            // 1 with 600 by 1000 pages gives 2 rows of 4 tiles, 8 pages; an exact fit adds no
+            // extra row or column.
+            for (int j = 0; j < Math.Ceiling(cc.Height * scale / ps.Height); j ++)
             {
-                for (int i = 0; i < Math.Floor(cc.Width * scale / ps.Width) + 1; i++)
+                for (int i = 0; i < Math.Ceiling(cc.Width * scale / ps.Width); i++)
                 {
                     var page1 = new FixedPage();
 
@@ -140,7 +140,7 @@ namespace WelroNex.WPF.Gui.Printing
                     var p1 = new TextBox { Text = "BELVOTO", Background = Brushes.DimGray, Foreground = Brushes.White};
                     // The total is columns times rows, computed the same way as the loop bounds.
                     var p2 = new TextBox { Text = "Page " + page++ + "/"
-                                    + (Math.Floor(cc.Width * scale / ps.Width) + 1) * (Math.Floor(cc.Height * scale / ps.Height) + 1),
+                                    + (Math.Ceiling(cc.Width * scale / ps.Width)) * (Math.Ceiling(cc.Height * scale / ps.Height)),
                                     Background = Brushes.DimGray, Foreground = Brushes.White};
                     // Places the page label 20 units above the bottom edge of the page.
                     Canvas.SetTop(p2, c.Height - 20);
@@ -158,7 +158,7 @@ namespace WelroNex.WPF.Gui.Printing
             Console.WriteLine("succ");
             documentViewer1.IsEnabled = true;
             // Shows one full row of tiles across, so the viewer matches the grid layout.
-            documentViewer1.MaxPagesAcross = (int)Math.Floor(cc.Width * scale / ps.Width) + 1;
+            documentViewer1.MaxPagesAcross = (int)Math.Ceiling(cc.Width * scale / ps.Width);
             working = false;
         }
 
