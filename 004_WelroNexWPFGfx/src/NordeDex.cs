@@ -13,8 +13,8 @@ namespace WelroNex.WPF.Gfx
         /// </summary>
         public static BitmapSource InvertImage(BitmapSource image)
         {
-            byte[] pixels = new byte[(int)(image.PixelWidth * image.PixelHeight * 4)];
-            image.CopyPixels(pixels, (int)(image.PixelWidth * 4), 0);
+            byte[] pixels = new byte[image.PixelWidth * image.PixelHeight * 4];
+            image.CopyPixels(pixels, image.PixelWidth * 4, 0);
 
             for (int i = 0; i < pixels.Length - 2; i += 4)
             {
@@ -23,7 +23,7 @@ namespace WelroNex.WPF.Gfx
                 pixels[i + 2] = (byte)(255 - pixels[i + 2]);    // R
             }
 
-            BitmapSource bitmap = BitmapSource.Create((int)image.PixelWidth, (int)image.PixelHeight, image.DpiX, image.DpiY, PixelFormats.Bgra32, null, pixels, (int)image.PixelWidth * 4);
+            BitmapSource bitmap = BitmapSource.Create(image.PixelWidth, image.PixelHeight, image.DpiX, image.DpiY, PixelFormats.Bgra32, null, pixels, image.PixelWidth * 4);
             bitmap.Freeze();
 
             return bitmap;
@@ -38,8 +38,8 @@ namespace WelroNex.WPF.Gfx
             byte g = color.G;
             byte b = color.B;
 
-            byte[] pixels = new byte[(int)(image.PixelWidth * image.PixelHeight * 4)];
-            image.CopyPixels(pixels, (int)(image.PixelWidth * 4), 0);
+            byte[] pixels = new byte[image.PixelWidth * image.PixelHeight * 4];
+            image.CopyPixels(pixels, image.PixelWidth * 4, 0);
 
             for (int i = 0; i < pixels.Length - 2; i += 4)
             {
@@ -48,7 +48,7 @@ namespace WelroNex.WPF.Gfx
                 pixels[i + 2] = r;    // R
             }
 
-            BitmapSource bitmap = BitmapSource.Create((int)image.PixelWidth, (int)image.PixelHeight, image.DpiX, image.DpiY, PixelFormats.Bgra32, null, pixels, (int)image.PixelWidth * 4);
+            BitmapSource bitmap = BitmapSource.Create(image.PixelWidth, image.PixelHeight, image.DpiX, image.DpiY, PixelFormats.Bgra32, null, pixels, image.PixelWidth * 4);
             bitmap.Freeze();
 
             return bitmap;
@@ -60,15 +60,15 @@ namespace WelroNex.WPF.Gfx
         /// </summary>
         public static BitmapSource SetImageAlpha(BitmapSource image, double power)
         {
-            byte[] pixels = new byte[(int)(image.PixelWidth * image.PixelHeight * 4)];
-            image.CopyPixels(pixels, (int)(image.PixelWidth * 4), 0);
+            byte[] pixels = new byte[image.PixelWidth * image.PixelHeight * 4];
+            image.CopyPixels(pixels, image.PixelWidth * 4, 0);
 
             for (int i = 0; i < pixels.Length - 2; i += 4)
             {
                 pixels[i + 3] = (byte)(pixels[i + 3] * power);  // A
             }
 
-            BitmapSource bitmap = BitmapSource.Create((int)image.PixelWidth, (int)image.PixelHeight, image.DpiX, image.DpiY, PixelFormats.Bgra32, null, pixels, (int)image.PixelWidth * 4);
+            BitmapSource bitmap = BitmapSource.Create(image.PixelWidth, image.PixelHeight, image.DpiX, image.DpiY, PixelFormats.Bgra32, null, pixels, image.PixelWidth * 4);
             bitmap.Freeze();
 
             return bitmap;

@@ -24,10 +24,7 @@ namespace WelroNex.WPF.Gfx.Animation
                 {
                     // Assembly.ToString gives the full name, and its first comma-separated part is
                     // the short name. The result is cached after the first call.
-                    System.Reflection.Assembly a = typeof(IoAnimationUtils).Assembly;
-
-                    // Pull out the short name.
-                    assemblyShortName = a.ToString().Split(',')[0];
+                    assemblyShortName = typeof(IoAnimationUtils).Assembly.ToString().Split(',')[0];
                 }
 
                 return assemblyShortName;
