@@ -19,8 +19,7 @@ namespace WelroNex.WPF.Gui {
         }
 
         private void setColors() {
-            // The cast throws if ColorBaseFgr is not a Brush.
-            Foreground = (Brush)IoWPFPreferences.ColorBaseFgr;
+            Foreground = IoWPFPreferences.ColorBaseFgr;
             InvalidateVisual();
         }
     }

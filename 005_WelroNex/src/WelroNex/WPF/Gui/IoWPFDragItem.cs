@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Timers;
 using System.Windows;
-using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
@@ -13,7 +12,7 @@ using SystemFonts = System.Drawing.SystemFonts;
 
 namespace WelroNex.WPF.Gui
 {
-   public partial class IoWPFDragItem : System.Windows.Window, IDisposable, System.Windows.Markup.IComponentConnector
+   public partial class IoWPFDragItem : System.Windows.Window, IDisposable
    {
 
       /// <summary>

@@ -938,9 +938,8 @@ namespace WelroNex.WPF.Gui
         /// </summary>
         public void groupOrig()
         {
-            foreach (var item in Items)
+            foreach (IoWPFControl p in Items)
             {
-                IoWPFControl p = item as IoWPFControl;
                 if (p != null)
                 {
                     p.GroupId = p.groupIdOrig;

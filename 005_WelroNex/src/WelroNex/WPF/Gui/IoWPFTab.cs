@@ -93,7 +93,7 @@ namespace WelroNex.WPF.Gui
 
             // Flattened into line segments, so the arcs are turned into straight-line
             // approximations.
-            return pgOp.GetFlattenedPathGeometry() as PathGeometry;
+            return pgOp.GetFlattenedPathGeometry();
         }
 
         #region graphic specification

@@ -1,14 +1,13 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 
 namespace WelroNex.WPF.Gui
 {
-   public partial class IoWpfMsgDlgCrysis : Window, IComponentConnector
+   public partial class IoWpfMsgDlgCrysis : Window
    {
       /// <summary>
       /// Severity selects the dialog palette in init; a value outside these four leaves both

@@ -56,7 +56,7 @@ namespace Garledor.WPF.Controls.Converters
 
         public static Color ConvertBack(string value)
         {
-            string cleanedValue = value as string;
+            string cleanedValue = value;
             Regex regex = new Regex("[abcdefABCDEF\\d]+",RegexOptions.Compiled);
             StringBuilder sb = new StringBuilder();
             char[] chars = cleanedValue.ToCharArray();

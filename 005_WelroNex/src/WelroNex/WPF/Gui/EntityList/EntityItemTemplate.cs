@@ -125,7 +125,7 @@ namespace WelroNex.WPF.Gui.EntityList
 			}
 		}
 
-		public static object GetData(DependencyObject obj) { return (object)obj.GetValue(DataProperty); }
+		public static object GetData(DependencyObject obj) { return obj.GetValue(DataProperty); }
 		public static void SetData(DependencyObject obj, object value) { obj.SetValue(DataProperty, value); }
 		[Browsable(true)][Bindable(true, BindingDirection.TwoWay)][Category(" IO Data")]
 		public object Data
