@@ -100,8 +100,6 @@ namespace SyviTia.Views.Components
 
 		private void createChartData()
 		{
-			var rnd = new Random();
-
 			data = new WelroNex.WPF.Chart.Data.ChartData();
 
 			int maxItems = 0;

@@ -9,7 +9,7 @@ using System.Windows.Input;
 namespace SyviTia.Views.Components
 {
     /// <summary>
-    ///     Interaktionslogik für tooloverlay.xaml
+    ///     Interaktionslogik für ToolOverlay.xaml
     /// </summary>
     public partial class ToolOverlay : UserControl
     {

@@ -12,7 +12,7 @@ using System.Linq;
 namespace SyviTia.Views.Components
 {
     /// <summary>
-    /// Interaktionslogik für networkpreferences.xaml
+    /// Interaktionslogik für NetworkPreferences.xaml
     /// </summary>
     public partial class NetworkPreferences : IoControlGrid
     {
@@ -199,12 +199,12 @@ namespace SyviTia.Views.Components
         #region Event Handler
         void cbStartAlwaysMinimized_Checked(object sender, RoutedEventArgs e)
         {
-            IoTracePreferences.formMinAlways = (bool)(cbStartAlwaysMinimized.IsChecked ?? false);
+            IoTracePreferences.formMinAlways = cbStartAlwaysMinimized.IsChecked ?? false;
         }
 
         void cbStartMinimized_Checked(object sender, RoutedEventArgs e)
         {
-            IoTracePreferences.formMinStart = (bool)(cbStartMinimized.IsChecked ?? false);
+            IoTracePreferences.formMinStart = cbStartMinimized.IsChecked ?? false;
             // Always-minimized can only be edited while start-minimized is on, but its stored
             // value is kept.
             cbStartAlwaysMinimized.IsEnabled = IoTracePreferences.formMinStart;
@@ -212,12 +212,12 @@ namespace SyviTia.Views.Components
         }
         void cbAlwaysOnTop_Checked(object sender, RoutedEventArgs e)
         {
-            IoTracePreferences.formOnTop = (bool)(cbAlwaysOnTop.IsChecked ?? false);
+            IoTracePreferences.formOnTop = cbAlwaysOnTop.IsChecked ?? false;
         }
 
         void cbAutoSelect_Checked(object sender, RoutedEventArgs e)
         {
-            IoTracePreferences.bAutoSelect = (bool)(cbAutoSelect.IsChecked ?? false);
+            IoTracePreferences.bAutoSelect = cbAutoSelect.IsChecked ?? false;
 
         }
 
